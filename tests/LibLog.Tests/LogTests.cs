@@ -84,8 +84,9 @@ namespace LibLog.Tests {
             var line = Here(); this.Log(EnumTraceLevel.forced, "{0} filled", "basket");
             Target.Close();
 
-            Assert.Contains(";[" + line.ToString("00000") + "];", CTestFiles.ReadLogs(Folder));
-            Assert.Contains(";LogTests;ILogger_names_its_class_file_member_and_line;F;basket filled", CTestFiles.ReadLogs(Folder));
+            var text = CTestFiles.ReadLogs(Folder);
+            Assert.Contains(";[" + line.ToString("00000") + "];", text);
+            Assert.Contains(";LogTests;ILogger_names_its_class_file_member_and_line;F;basket filled", text);
         }
 
         [Fact]
