@@ -17,14 +17,14 @@ namespace LibLog.Abstract {
         /// Because the event is manual-reset, once it is set every later Wait returns immediately
         /// with the stored Result.
         /// </summary>
-        private EventWaitHandle EventWaitHandle { get; set; }
+        private ManualResetEventSlim EventWaitHandle { get; set; }
 
         public CMessageSync() {
-            EventWaitHandle = new EventWaitHandle(false, EventResetMode.ManualReset);
+            EventWaitHandle = new ManualResetEventSlim(false);
         }
 
         public RESULT Wait() {
-            EventWaitHandle.WaitOne();
+            EventWaitHandle.Wait();
             return Result;
         }
 

@@ -19,8 +19,8 @@ namespace LibLog.Logs.Write
     public class QWrite : CQueue
     {
         /// <summary>
-        /// Non-null only inside a single ProcessWrite call; it is closed and cleared after each
-        /// write, so the file is never held open between messages.
+        /// Non-null only inside a single ProcessWrite call; each write clears and closes it, even
+        /// when the write throws, so the file is never held open between messages.
         /// </summary>
         StreamWriter Writer { get; set; }
         string Filename { get; set; }
@@ -88,17 +88,19 @@ namespace LibLog.Logs.Write
             // when neither key exists.
             string lSubKey = @"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full";
 
-            var lKey = Registry.LocalMachine.OpenSubKey(lSubKey);
-
-            if (lKey != null)
-                return lKey.GetValue("Version").ToString();
+            using (var lKey = Registry.LocalMachine.OpenSubKey(lSubKey))
+            {
+                if (lKey != null)
+                    return lKey.GetValue("Version").ToString();
+            }
 
             lSubKey = @"SOFTWARE\Microsoft\NET Framework Setup\NDP";
 
-            lKey = Registry.LocalMachine.OpenSubKey(lSubKey);
-
-            if (lKey != null)
-                return string.Join("; ", lKey.GetSubKeyNames());
+            using (var lKey = Registry.LocalMachine.OpenSubKey(lSubKey))
+            {
+                if (lKey != null)
+                    return string.Join("; ", lKey.GetSubKeyNames());
+            }
 
             return "Unknown";
         }
@@ -107,10 +109,11 @@ namespace LibLog.Logs.Write
         {
             string lSubKey = @"Software\\Microsoft\\Windows NT\\CurrentVersion";
 
-            var lKey = Registry.LocalMachine.OpenSubKey(lSubKey);
-
-            if (lKey != null)
-                return lKey.GetValue("productName").ToString();
+            using (var lKey = Registry.LocalMachine.OpenSubKey(lSubKey))
+            {
+                if (lKey != null)
+                    return lKey.GetValue("productName").ToString();
+            }
 
             return "Unknown";
         }
@@ -334,10 +337,11 @@ namespace LibLog.Logs.Write
 
             if (this.Writer != null)
             {
-                this.Writer.Write(pMessage);
-                this.Writer.Close();
-
-                this.Writer = null;
+                using (StreamWriter lWriter = this.Writer)
+                {
+                    this.Writer = null;
+                    lWriter.Write(pMessage);
+                }
             }
         }
 
