@@ -60,13 +60,13 @@ namespace LibLog.Logs.Write
             // declaring type lives in an assembly other than this library, which is the code that
             // created the writer; if every frame belongs to this library, CallingAssembly stays
             // null and the header omits the VERSION line.
-            var x = new System.Diagnostics.StackTrace().GetFrames();
+            var frames = new System.Diagnostics.StackTrace().GetFrames();
             System.Reflection.Assembly currAssembly = System.Reflection.Assembly.GetExecutingAssembly();
-            foreach (System.Diagnostics.StackFrame s in x)
+            foreach (System.Diagnostics.StackFrame frame in frames)
             {
-                var t = s.GetMethod();
+                var method = frame.GetMethod();
 
-                System.Reflection.Assembly newAssembly = t.DeclaringType.Assembly;
+                System.Reflection.Assembly newAssembly = method.DeclaringType.Assembly;
                 if (newAssembly != currAssembly)
                 {
                     CallingAssembly = newAssembly;
@@ -107,7 +107,7 @@ namespace LibLog.Logs.Write
 
         private string ReadOSFullName()
         {
-            string lSubKey = @"Software\\Microsoft\\Windows NT\\CurrentVersion";
+            string lSubKey = @"Software\Microsoft\Windows NT\CurrentVersion";
 
             using (var lKey = Registry.LocalMachine.OpenSubKey(lSubKey))
             {
@@ -136,9 +136,9 @@ namespace LibLog.Logs.Write
                     // Age in fractional days; with MaxDelay 7, a file last written 7.5 days ago is
                     // deleted while one written exactly 7 days ago is kept, because the test is
                     // strictly greater.
-                    double j = DateTime.Now.Subtract(lInfo.LastWriteTime).TotalDays;
+                    double lAge = DateTime.Now.Subtract(lInfo.LastWriteTime).TotalDays;
 
-                    if (j > this.MaxDelay)
+                    if (lAge > this.MaxDelay)
                         System.IO.File.Delete(s);
                 }
             }
@@ -161,26 +161,26 @@ namespace LibLog.Logs.Write
 
             // The assembly found in the constructor gets its own VERSION line and is skipped in
             // the assembly list further down.
-            System.Reflection.Assembly lExecutingAssembly = this.CallingAssembly;
-            if (lExecutingAssembly != null)
+            System.Reflection.Assembly lCallingAssembly = this.CallingAssembly;
+            if (lCallingAssembly != null)
             {
-                System.Reflection.AssemblyName lExecutingName = lExecutingAssembly.GetName();
+                System.Reflection.AssemblyName lCallingName = lCallingAssembly.GetName();
                 lTempBuilder.AppendLine();
 
-                lTempBuilder.AppendLine(" VERSION\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0{0} {1}", lExecutingName.Name, lExecutingName.Version);
+                lTempBuilder.AppendLine(" VERSION\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0{0} {1}", lCallingName.Name, lCallingName.Version);
             }
 
             var lOSVersion = System.Environment.OSVersion;
 
             string lNetVersion = ReadNetVersion();
 
-            string lReadFullName = ReadOSFullName();
+            string lOSFullName = ReadOSFullName();
 
             lTempBuilder.AppendLine();
 
             lTempBuilder.AppendLine(" OS Version\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0{0}", lOSVersion.VersionString);
 
-            lTempBuilder.AppendLine(" OS Name\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0{0}", lReadFullName);
+            lTempBuilder.AppendLine(" OS Name\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0{0}", lOSFullName);
 
             lTempBuilder.AppendLine(" Framework .Net\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0{0}", lNetVersion);
 
@@ -242,7 +242,7 @@ namespace LibLog.Logs.Write
 
             foreach (System.Reflection.Assembly lAssembly in lAssemblies)
             {
-                if (lAssembly == lExecutingAssembly)
+                if (lAssembly == lCallingAssembly)
                     continue;
 
                 lTempBuilder.AppendLine(" {0}", lAssembly.FullName);
@@ -254,8 +254,7 @@ namespace LibLog.Logs.Write
 
             lTempBuilder.AppendLine();
 
-            string s = lTempBuilder.ToString();
-            this.ProcessWrite(s);
+            this.ProcessWrite(lTempBuilder.ToString());
         }
 
         /// <summary>
