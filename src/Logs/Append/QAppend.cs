@@ -130,11 +130,11 @@ namespace LibLog.Logs.Append
         /// </summary>
         private void TryCloseFile(DateTime trace)
         {
-            bool b = false;
+            bool periodChanged = false;
 
             if (FileCreation == DateTime.MinValue)
             {
-                b = true;
+                periodChanged = true;
             }
             else
             {
@@ -142,25 +142,25 @@ namespace LibLog.Logs.Append
                 {
                     case FilePeriodicity.PerDay:
                         {
-                            b = FileCreation.DayOfYear != trace.DayOfYear;
+                            periodChanged = FileCreation.DayOfYear != trace.DayOfYear;
                             break;
                         }
 
                     case FilePeriodicity.PerHour:
                         {
-                            b = FileCreation.Date != trace.Date || FileCreation.Hour != trace.Hour;
+                            periodChanged = FileCreation.Date != trace.Date || FileCreation.Hour != trace.Hour;
                             break;
                         }
 
                     case FilePeriodicity.PerMonth:
                         {
-                            b = FileCreation.Month != trace.Month;
+                            periodChanged = FileCreation.Month != trace.Month;
                             break;
                         }
                 }
             }
 
-            if (b)
+            if (periodChanged)
             {
                 string format = null;
                 string regex = null;
@@ -214,10 +214,9 @@ namespace LibLog.Logs.Append
 
         public void SendCompute(LogFormatter pFormatter)
         {
-            // GetHashCode on an enum returns its underlying integer, so an entry is kept when its
-            // level value is not greater than Level; rejected entries are never built into a
-            // message.
-            if (pFormatter.TraceLevel.GetHashCode() <= Level.GetHashCode())
+            // An entry is kept when its level value is not greater than Level; rejected entries
+            // are never built into a message.
+            if (pFormatter.TraceLevel <= Level)
             {
                 var m = new MCompute(pFormatter, CSync.CURRENT);
                 Send(m);
@@ -226,7 +225,7 @@ namespace LibLog.Logs.Append
 
         public void SendConcat(EnumTraceLevel pLevel, string pMethod, string pFile, int pLine, params object[] pArgs)
         {
-            if (pLevel.GetHashCode() <= Level.GetHashCode())
+            if (pLevel <= Level)
             {
                 MConcat m = new MConcat(pLevel, pMethod, pFile, pLine, CSync.CURRENT, pArgs);
                 Send(m);
@@ -244,7 +243,7 @@ namespace LibLog.Logs.Append
 
         public void SendFormat(EnumTraceLevel pLevel, string pMethod, string pFile, int pLine, bool pSkipLine, string pFormat, params object[] pArgs)
         {
-            if (pLevel.GetHashCode() <= Level.GetHashCode())
+            if (pLevel <= Level)
             {
                 MFormat m = new MFormat(pLevel, pMethod, pFile, pLine, pSkipLine, CSync.CURRENT, pFormat, pArgs);
                 Send(m);
