@@ -196,9 +196,7 @@ namespace LibLog.Logs.Append
             pBuilder.Append(this.GetLogLevelCode());
             pBuilder.Append(CLogFormatter.SEPARATOR);
 
-            string lMsg = this.Formatter.Compute();
-
-            pBuilder.Append(lMsg);
+            pBuilder.Append(this.Formatter.Compute());
         }
     }
 

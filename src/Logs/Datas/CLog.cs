@@ -128,10 +128,10 @@ namespace LibLog.Logs.Datas
         {
             // The queue names are built from pName, so "Orders" gives "WRITE_Orders" and
             // "APPEND_Orders", which tells the queues of separately named logs apart.
-            string pWriteName = string.Format("WRITE_{0}", pName);
-            string pAppendName = string.Format("APPEND_{0}", pName);
+            string writeName = string.Format("WRITE_{0}", pName);
+            string appendName = string.Format("APPEND_{0}", pName);
 
-            Initialize(pWriteName, pAppendName, pDirectory, pFile, pLevel, pPeriodicity, pMaxDelay, pCollectStatistics, pDisplayHeaders);
+            Initialize(writeName, appendName, pDirectory, pFile, pLevel, pPeriodicity, pMaxDelay, pCollectStatistics, pDisplayHeaders);
         }
 
         public void Initialize(string pDirectory, string pFile, EnumTraceLevel pLevel, 
