@@ -6,6 +6,8 @@
  */
 using System;
 
+using LibLog.Logs.Append.Datas;
+
 namespace LibLog.Abstract {
     public abstract class CMessage {
         internal string Identifier { get; set; }
@@ -26,7 +28,7 @@ namespace LibLog.Abstract {
             Identifier = Guid.NewGuid().ToString();
             // The default GUID text starts with hex digits, so a GUID beginning 3f2a gives the
             // short identifier 3F2A.
-            SmallIdentifier = Identifier.Substring(0, 4).ToUpper();
+            SmallIdentifier = Identifier.Substring(0, CLogFormatter.ID_HEX_LENGTH).ToUpper();
         }
 
         /// <summary>
